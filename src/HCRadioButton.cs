@@ -1,0 +1,130 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
+
+namespace RECentral3_Installer {
+    /// <summary>
+    /// Radio button with the same property set as HCCheckBox, registered separately for its own
+    /// owner type. A style written for one of these controls will not apply to the other. Grouping
+    /// and mutual exclusion still come from RadioButton.
+    /// </summary>
+    public class HCRadioButton : RadioButton {
+        #region DependencyProperty
+
+        /// <summary>
+        /// Each default image is created once, in the static initializer, and shared by all
+        /// instances. A bad pack URI throws there and breaks every use of the type. The checked set
+        /// uses the "_check_" file names and the unchecked set uses the plain names.
+        /// </summary>
+        public static readonly DependencyProperty ImageCheckNormalProperty = DependencyProperty.Register("ImageCheckNormal", typeof(ImageSource), typeof(HCRadioButton), new PropertyMetadata(new BitmapImage(new Uri("pack://application:,,,/RECentral3_Installer;component/Resource/ThemeImage/HCImage/component_radiobutton_check_n.png"))));
+        public static readonly DependencyProperty ImageCheckFocusedProperty = DependencyProperty.Register("ImageCheckFocused", typeof(ImageSource), typeof(HCRadioButton), new PropertyMetadata(new BitmapImage(new Uri("pack://application:,,,/RECentral3_Installer;component/Resource/ThemeImage/HCImage/component_radiobutton_check_m.png"))));
+        public static readonly DependencyProperty ImageCheckPressedProperty = DependencyProperty.Register("ImageCheckPressed", typeof(ImageSource), typeof(HCRadioButton), new PropertyMetadata(new BitmapImage(new Uri("pack://application:,,,/RECentral3_Installer;component/Resource/ThemeImage/HCImage/component_radiobutton_check_c.png"))));
+        public static readonly DependencyProperty ImageCheckDisabledProperty = DependencyProperty.Register("ImageCheckDisabled", typeof(ImageSource), typeof(HCRadioButton), new PropertyMetadata(new BitmapImage(new Uri("pack://application:,,,/RECentral3_Installer;component/Resource/ThemeImage/HCImage/component_radiobutton_check_d.png"))));
+
+        public static readonly DependencyProperty ImageUnCheckNormalProperty = DependencyProperty.Register("ImageUnCheckNormal", typeof(ImageSource), typeof(HCRadioButton), new PropertyMetadata(new BitmapImage(new Uri("pack://application:,,,/RECentral3_Installer;component/Resource/ThemeImage/HCImage/component_radiobutton_n.png"))));
+        public static readonly DependencyProperty ImageUnCheckFocusedProperty = DependencyProperty.Register("ImageUnCheckFocused", typeof(ImageSource), typeof(HCRadioButton), new PropertyMetadata(new BitmapImage(new Uri("pack://application:,,,/RECentral3_Installer;component/Resource/ThemeImage/HCImage/component_radiobutton_m.png"))));
+        public static readonly DependencyProperty ImageUnCheckPressedProperty = DependencyProperty.Register("ImageUnCheckPressed", typeof(ImageSource), typeof(HCRadioButton), new PropertyMetadata(new BitmapImage(new Uri("pack://application:,,,/RECentral3_Installer;component/Resource/ThemeImage/HCImage/component_radiobutton_c.png"))));
+        public static readonly DependencyProperty ImageUnCheckDisabledProperty = DependencyProperty.Register("ImageUnCheckDisabled", typeof(ImageSource), typeof(HCRadioButton), new PropertyMetadata(new BitmapImage(new Uri("pack://application:,,,/RECentral3_Installer;component/Resource/ThemeImage/HCImage/component_radiobutton_d.png"))));
+
+        /// <summary>
+        /// Every state brush defaults to white, so it has to be overridden wherever the control
+        /// sits on a light background.
+        /// </summary>
+        public static readonly DependencyProperty ColorNormalProperty = DependencyProperty.Register("ColorNormal", typeof(Brush), typeof(HCRadioButton), new UIPropertyMetadata(Brushes.White));
+        public static readonly DependencyProperty ColorFocusedProperty = DependencyProperty.Register("ColorFocused", typeof(Brush), typeof(HCRadioButton), new UIPropertyMetadata(Brushes.White));
+        public static readonly DependencyProperty ColorPressedProperty = DependencyProperty.Register("ColorPressed", typeof(Brush), typeof(HCRadioButton), new UIPropertyMetadata(Brushes.White));
+        public static readonly DependencyProperty ColorDisabledProperty = DependencyProperty.Register("ColorDisabled", typeof(Brush), typeof(HCRadioButton), new UIPropertyMetadata(Brushes.White));
+
+        /// <summary>
+        /// The default size is 26.0 by 26.0 device-independent units. There is no coercion or
+        /// validation, so any double, including zero or NaN, is accepted.
+        /// </summary>
+        public static readonly DependencyProperty ImageWidthProperty = DependencyProperty.Register("ImageWidth", typeof(double), typeof(HCRadioButton), new UIPropertyMetadata(26.0));
+        public static readonly DependencyProperty ImageHeightProperty = DependencyProperty.Register("ImageHeight", typeof(double), typeof(HCRadioButton), new UIPropertyMetadata(26.0));
+
+        #endregion
+
+        #region Property
+
+        public double ImageWidth {
+            get { return (double)GetValue(ImageWidthProperty); }
+            set { SetValue(ImageWidthProperty, value); }
+        }
+
+        public double ImageHeight {
+            get { return (double)GetValue(ImageHeightProperty); }
+            set { SetValue(ImageHeightProperty, value); }
+        }
+
+        /// <summary>
+        /// The image getters use "as" and may return null if the value was cleared to null. A
+        /// template binding to them then shows no image rather than failing.
+        /// </summary>
+        public ImageSource ImageCheckNormal {
+            get { return GetValue(ImageCheckNormalProperty) as ImageSource; }
+            set { SetValue(ImageCheckNormalProperty, value); }
+        }
+        public ImageSource ImageCheckFocused {
+            get { return GetValue(ImageCheckFocusedProperty) as ImageSource; }
+            set { SetValue(ImageCheckFocusedProperty, value); }
+        }
+        public ImageSource ImageCheckPressed {
+            get { return GetValue(ImageCheckPressedProperty) as ImageSource; }
+            set { SetValue(ImageCheckPressedProperty, value); }
+        }
+        public ImageSource ImageCheckDisabled {
+            get { return GetValue(ImageCheckDisabledProperty) as ImageSource; }
+            set { SetValue(ImageCheckDisabledProperty, value); }
+        }
+
+        public ImageSource ImageUnCheckNormal {
+            get { return GetValue(ImageUnCheckNormalProperty) as ImageSource; }
+            set { SetValue(ImageUnCheckNormalProperty, value); }
+        }
+        public ImageSource ImageUnCheckFocused {
+            get { return GetValue(ImageUnCheckFocusedProperty) as ImageSource; }
+            set { SetValue(ImageUnCheckFocusedProperty, value); }
+        }
+        public ImageSource ImageUnCheckPressed {
+            get { return GetValue(ImageUnCheckPressedProperty) as ImageSource; }
+            set { SetValue(ImageUnCheckPressedProperty, value); }
+        }
+        public ImageSource ImageUnCheckDisabled {
+            get { return GetValue(ImageUnCheckDisabledProperty) as ImageSource; }
+            set { SetValue(ImageUnCheckDisabledProperty, value); }
+        }
+
+        public Brush ColorNormal {
+            get { return (Brush)GetValue(ColorNormalProperty); }
+            set { SetValue(ColorNormalProperty, value); }
+        }
+
+        public Brush ColorFocused {
+            get { return (Brush)GetValue(ColorFocusedProperty); }
+            set { SetValue(ColorFocusedProperty, value); }
+        }
+
+        public Brush ColorPressed {
+            get { return (Brush)GetValue(ColorPressedProperty); }
+            set { SetValue(ColorPressedProperty, value); }
+        }
+
+        public Brush ColorDisabled {
+            get { return (Brush)GetValue(ColorDisabledProperty); }
+            set { SetValue(ColorDisabledProperty, value); }
+        }
+
+        /// <summary>
+        /// This line redirects the default style lookup to the HCRadioButton key. Without it, the
+        /// stock RadioButton template is used and the custom state images and brushes are never
+        /// read.
+        /// </summary>
+        static HCRadioButton() {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(HCRadioButton), new FrameworkPropertyMetadata(typeof(HCRadioButton)));
+
+        }
+        #endregion
+    }
+}
