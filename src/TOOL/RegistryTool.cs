@@ -83,7 +83,7 @@ namespace RECentral3_Installer.TOOL
             //copy all the values
             foreach (string valueName in sourceKey.GetValueNames())
             {
-                object objValue = sourceKey.GetValue(valueName);
+                object objValue = sourceKey.GetValue(valueName, null, Microsoft.Win32.RegistryValueOptions.DoNotExpandEnvironmentNames);
                 Microsoft.Win32.RegistryValueKind valKind = sourceKey.GetValueKind(valueName);
                 // Passing the original kind keeps types such as ExpandString and Binary, which
                 // SetValue would otherwise infer from the object type.
