@@ -33,8 +33,10 @@ namespace RECentral3_Installer.View
 			var cultureHelper = new CulturesHelper(this);
 			LoadNewLanguage();
 			LoadLicense();
-			DataContext = viewModel;
+			// vm is set first: binding the DataContext checks the Complete radio button, whose
+			// handler reads vm.
 			vm = viewModel;
+			DataContext = viewModel;
 			// The Burn splash screen stays up until this window has loaded.
 			this.Loaded += (sender, e) =>
 			{
