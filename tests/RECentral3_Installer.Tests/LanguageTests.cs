@@ -30,12 +30,12 @@ namespace RECentral3_Installer.Tests
             var keys = Regex.Matches(strCode, @"(?:""|DynamicResource )(LAB_\w+)")
                 .Cast<Match>().Select(m => m.Groups[1].Value).Distinct().ToList();
             Assert.Contains("LAB_MSG_INSTALL_AP_RUNNING", keys);
-            Assert.Empty(keys.Where(k => !strings.ContainsKey(k)));
+            Assert.DoesNotContain(keys, k => !strings.ContainsKey(k));
 
             var formatted = Regex.Matches(strCode, @"string\.Format\(TryFindResource\(""(LAB_\w+)""\) as string, ""3""\)")
                 .Cast<Match>().Select(m => m.Groups[1].Value).ToList();
             Assert.Contains("LAB_LAUNCH_AP", formatted);
-            Assert.Empty(formatted.Where(k => !strings[k].Contains("{0}")));
+            Assert.DoesNotContain(formatted, k => !strings[k].Contains("{0}"));
         }
     }
 }
