@@ -38,12 +38,13 @@ namespace RECentral3_Installer
         }
 
         /// <summary>
-        /// Burn parents its elevation prompt to the wizard, whose handle is read on the UI thread.
+        /// Burn parents its elevation prompt to the wizard, whose handle is read on the UI thread;
+        /// a quiet run has no wizard and no parent.
         /// </summary>
         public void ApplyAction()
         {
             var hwnd = IntPtr.Zero;
-            Singleton.View.Dispatcher.Invoke(() => { hwnd = new WindowInteropHelper(Singleton.View).Handle; });
+            Singleton.View?.Dispatcher.Invoke(() => { hwnd = new WindowInteropHelper(Singleton.View).Handle; });
             cApplication.Engine.Apply(hwnd);
         }
     }

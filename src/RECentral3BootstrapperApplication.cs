@@ -34,7 +34,8 @@ namespace RECentral3_Installer
         public bool bIsCancelled { get; set; }
 
         /// <summary>
-        /// Reset while a plan or apply runs, so that Run() lets it end before the engine quits.
+        /// Reset while a plan or apply runs, so that Run() lets it end before the engine quits; a
+        /// quiet run resets it from its detect on.
         /// </summary>
         public readonly ManualResetEvent evIdle = new ManualResetEvent(true);
 
@@ -46,6 +47,16 @@ namespace RECentral3_Installer
             Singleton.Model = this;
             Singleton.BootModel = new BootModel(this);
             Singleton.InstallViewModel = new InstallViewModel();
+            if (Command.Display != Display.Full)
+            {
+                // Burn runs the bundle quietly, e.g. when a newer bundle removes it: Burn's own
+                // action is detected, planned and applied without the wizard and its steps.
+                evIdle.Reset();
+                Engine.Detect();
+                evIdle.WaitOne();
+                Engine.Quit(nApplyStatus);
+                return;
+            }
             Singleton.View = new MainWindow(Singleton.InstallViewModel);
             Engine.Detect();
             Singleton.View.Show();
@@ -93,6 +104,8 @@ namespace RECentral3_Installer
         {
             base.OnDetectComplete(args);
             Singleton.bIsDetectFinished = true;
+            if (Command.Display != Display.Full)
+                Singleton.BootModel.PlanAction(Command.Action);
         }
 
         protected override void OnPlanPackageBegin(PlanPackageBeginEventArgs args)
