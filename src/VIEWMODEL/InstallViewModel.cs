@@ -8,6 +8,7 @@ using System.Windows;
 using System.Windows.Input;
 using System.Xml.Linq;
 using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
+using RECentral3_Installer.TOOL;
 
 namespace RECentral3_Installer.VIEWMODEL
 {
@@ -52,7 +53,16 @@ namespace RECentral3_Installer.VIEWMODEL
         public ICommand UpdateInstallCommand { get; }
         public ICommand UninstallCommand { get; }
 
-        public string strInstallPath { get => _strInstallPath; set => Set(ref _strInstallPath, value); }
+        public string strInstallPath
+        {
+            get => _strInstallPath;
+            set
+            {
+                Set(ref _strInstallPath, value);
+                OnPropertyChanged(nameof(lRemainSizeMB));
+            }
+        }
+
         public bool bIsNeedShortCut { get => _bIsNeedShortCut; set => Set(ref _bIsNeedShortCut, value); }
         public Visibility vStartApVisibility { get => _vStartApVisibility; set => Set(ref _vStartApVisibility, value); }
         public Visibility vRestartPcVisibility { get => _vRestartPcVisibility; set => Set(ref _vRestartPcVisibility, value); }
@@ -78,6 +88,14 @@ namespace RECentral3_Installer.VIEWMODEL
         /// free space of the chosen drive.
         /// </summary>
         public long lInstallFileSize { get; set; }
+
+        /// <summary>
+        /// The install pages show the required space and the free space of the chosen folder's
+        /// drive in MB.
+        /// </summary>
+        public long lInstallFileSizeMB => lInstallFileSize / (1024 * 1024);
+
+        public long lRemainSizeMB => Tool.GetRemainSize(strInstallPath) / (1024 * 1024);
 
         public InstallModeState eUninstallModeState
         {
