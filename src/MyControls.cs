@@ -362,11 +362,11 @@ namespace RECentral3_Installer
                 return values[0];
 
             }
-            // Both inputs go through ToString and back so that any numeric type or numeric string
-            // is accepted. values must hold at least two non-null entries, or this throws. Text
-            // that cannot be parsed throws FormatException out of the binding.
-            double width = double.Parse(values[0].ToString(), culture.NumberFormat);
-            double available = double.Parse(values[1].ToString(), culture.NumberFormat);
+            // Both inputs go through text in the binding's culture and back so that any numeric
+            // type or numeric string is accepted. values must hold at least two non-null entries,
+            // or this throws. Text that cannot be parsed throws FormatException out of the binding.
+            double width = double.Parse(System.Convert.ToString(values[0], culture), culture.NumberFormat);
+            double available = double.Parse(System.Convert.ToString(values[1], culture), culture.NumberFormat);
 
             double result = width - available * 2;
 

@@ -10,7 +10,7 @@ namespace RECentral3_Installer.TOOL
         /// <summary>
         /// With bIsTmp false, the temporary copy is restored to "RECentral 3". With bIsTmp true,
         /// the settings for version 2 or 3 are moved to the temporary name. For any other version
-        /// the source stays "RECentral 3tmp", so the key is renamed to itself.
+        /// nothing is moved and false is returned.
         /// </summary>
         public static bool CopyAllSetting(int nCurrentVersion, bool bIsTmp)
         {
@@ -41,7 +41,12 @@ namespace RECentral3_Installer.TOOL
                 // The source key must exist. If it is missing, OpenSubKey returns null, the copy
                 // throws, and the caller gets false, but the empty destination key may already
                 // have been created.
-                RenameSubKey(AVerSoftware, strOldName, strNewName);
+                using (AVerSoftware)
+                {
+                    if (strOldName == strNewName)
+                        return false;
+                    RenameSubKey(AVerSoftware, strOldName, strNewName);
+                }
                 return true;
             }
             catch
@@ -69,12 +74,10 @@ namespace RECentral3_Installer.TOOL
         static bool CopyKey(Microsoft.Win32.RegistryKey parentKey, string keyNameToCopy, string newKeyName)
         {
             //Create new key
-            Microsoft.Win32.RegistryKey destinationKey = parentKey.CreateSubKey(newKeyName);
-
+            using (Microsoft.Win32.RegistryKey destinationKey = parentKey.CreateSubKey(newKeyName))
             //Open the sourceKey we are copying from
-            Microsoft.Win32.RegistryKey sourceKey = parentKey.OpenSubKey(keyNameToCopy);
-
-            RecurseCopyKey(sourceKey, destinationKey);
+            using (Microsoft.Win32.RegistryKey sourceKey = parentKey.OpenSubKey(keyNameToCopy))
+                RecurseCopyKey(sourceKey, destinationKey);
             return true;
         }
 
@@ -95,9 +98,9 @@ namespace RECentral3_Installer.TOOL
             //Recursively call RecurseCopyKey 
             foreach (string sourceSubKeyName in sourceKey.GetSubKeyNames())
             {
-                Microsoft.Win32.RegistryKey sourceSubKey = sourceKey.OpenSubKey(sourceSubKeyName);
-                Microsoft.Win32.RegistryKey destSubKey = destinationKey.CreateSubKey(sourceSubKeyName);
-                RecurseCopyKey(sourceSubKey, destSubKey);
+                using (Microsoft.Win32.RegistryKey sourceSubKey = sourceKey.OpenSubKey(sourceSubKeyName))
+                using (Microsoft.Win32.RegistryKey destSubKey = destinationKey.CreateSubKey(sourceSubKeyName))
+                    RecurseCopyKey(sourceSubKey, destSubKey);
             }
         }
 
@@ -122,13 +125,13 @@ namespace RECentral3_Installer.TOOL
         {
             try
             {
-                Microsoft.Win32.RegistryKey reg = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(strPath);
+                using (Microsoft.Win32.RegistryKey reg = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(strPath))
                 if (reg != null)
                 {
                     string[] s = reg.GetSubKeyNames();
                     for (int i = 0; i < s.Length; ++i)
                     {
-                        Microsoft.Win32.RegistryKey reg1 = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(strPath + "\\" + s[i]);
+                        using (Microsoft.Win32.RegistryKey reg1 = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(strPath + "\\" + s[i]))
                         if (reg1 != null)
                         {
                             string[] b = reg1.GetValueNames();
@@ -137,7 +140,7 @@ namespace RECentral3_Installer.TOOL
                             // above.
                             if (b.Contains("E9AE8F4D3D083B645A9DD762D4132979"))
                             {
-                                reg1 = null;
+                                reg1.Close();
                                 DeleteSubKeyTree(strPath + "\\" + s[i]);
                             }
                         }
@@ -155,13 +158,13 @@ namespace RECentral3_Installer.TOOL
         {
             try
             {
-                Microsoft.Win32.RegistryKey reg = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(strPath);
+                using (Microsoft.Win32.RegistryKey reg = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(strPath))
                 if (reg != null)
                 {
                     string[] s = reg.GetSubKeyNames();
                     for (int i = 0; i < s.Length; ++i)
                     {
-                        Microsoft.Win32.RegistryKey reg1 = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(strPath + "\\" + s[i]);
+                        using (Microsoft.Win32.RegistryKey reg1 = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(strPath + "\\" + s[i]))
                         if (reg1 != null)
                         {
                             string strValue = reg1.GetValue("DisplayName") as string;
@@ -169,7 +172,7 @@ namespace RECentral3_Installer.TOOL
                             // product name is removed, including entries for other editions.
                             if (!string.IsNullOrEmpty(strValue) && strValue.Contains("DorteRo RECentral 3"))
                             {
-                                reg1 = null;
+                                reg1.Close();
                                 DeleteSubKeyTree(strPath + "\\" + s[i]);
                             }
                         }

@@ -165,11 +165,14 @@ namespace RECentral3_Installer.View
                 else
                     CommandThread.tCommandThread(vm.InstallCommand, this);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 // Any exception resets the in-progress flag to "false" so the registry does not
-                // report an install that never started.
+                // report an install that never started, tells the user and ends the wizard.
                 Tool.SettingValue("SOFTWARE\\DorteRo\\RECentral 3\\Setting", "CheckIsInstallNow", "false");
+                Dispatcher.Invoke(() => Tool.WaringMessage(TryFindResource("LAB_SETUP_FAILED") as string,
+                    string.Format(TryFindResource("LAB_MSG_SETUP_FAILED") as string, "0x" + ex.HResult.ToString("X8")), this));
+                Tool.CancelInstaller();
             }
         }
 
@@ -514,9 +517,9 @@ namespace RECentral3_Installer.View
 
         private void OnBrowseClick(object sender, RoutedEventArgs e)
         {
+            using (var dialog = new FolderBrowserDialog())
             try
             {
-                var dialog = new FolderBrowserDialog();
                 var result = dialog.ShowDialog();
                 if (result == System.Windows.Forms.DialogResult.OK)
                 {

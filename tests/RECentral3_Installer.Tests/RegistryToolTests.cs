@@ -53,7 +53,7 @@ namespace RECentral3_Installer.Tests
         }
 
         [Fact]
-        public void CopyAllSettingReadsVersion2FromRECentralV2AndFailsWithoutSource()
+        public void CopyAllSettingReadsVersion2FromRECentralV2AndFailsWithoutSourceOrKnownVersion()
         {
             using (var scope = new RegistryScope())
             {
@@ -66,6 +66,11 @@ namespace RECentral3_Installer.Tests
                     Assert.Equal("v2", tmp.GetValue("Name"));
 
                 Assert.False(RegistryTool.CopyAllSetting(2, true));
+
+                // Any other version has no settings to move, and the saved copy stays.
+                Assert.False(RegistryTool.CopyAllSetting(1, true));
+                using (var tmp = Open("RECentral 3tmp"))
+                    Assert.Equal("v2", tmp.GetValue("Name"));
             }
         }
 
