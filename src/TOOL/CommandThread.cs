@@ -47,9 +47,7 @@ namespace RECentral3_Installer.TOOL
                         Singleton.InstallViewModel.nCurrentPageNumber = Singleton.eState == RECentralState.Uninstall ? 9 : 5;
                         return;
                     }
-                    var strMsg = view.TryFindResource("LAB_MSG_SETUP_FAILED") as string;
-                    Tool.WaringMessage(view.TryFindResource("LAB_SETUP_FAILED") as string,
-                        string.Format(strMsg, "0x" + model.nApplyStatus.ToString("X8")), view);
+                    Tool.SetupFailedMessage(model.nApplyStatus);
                     view.Close();
                 });
             });

@@ -138,6 +138,16 @@ namespace RECentral3_Installer.TOOL
         }
 
         /// <summary>
+        /// Tells the user that the setup failed with that status, from whichever thread calls it.
+        /// </summary>
+        public static void SetupFailedMessage(int nStatus)
+        {
+            var view = Singleton.View;
+            view.Dispatcher.Invoke(() => WaringMessage(view.TryFindResource("LAB_SETUP_FAILED") as string,
+                string.Format(view.TryFindResource("LAB_MSG_SETUP_FAILED") as string, "0x" + nStatus.ToString("X8")), view));
+        }
+
+        /// <summary>
         /// Ends the wizard as a confirmed cancel does; once cancelled, BootModel plans nothing, so
         /// no install starts after the warning.
         /// </summary>

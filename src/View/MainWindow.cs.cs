@@ -170,8 +170,7 @@ namespace RECentral3_Installer.View
                 // Any exception resets the in-progress flag to "false" so the registry does not
                 // report an install that never started, tells the user and ends the wizard.
                 Tool.SettingValue("SOFTWARE\\DorteRo\\RECentral 3\\Setting", "CheckIsInstallNow", "false");
-                Dispatcher.Invoke(() => Tool.WaringMessage(TryFindResource("LAB_SETUP_FAILED") as string,
-                    string.Format(TryFindResource("LAB_MSG_SETUP_FAILED") as string, "0x" + ex.HResult.ToString("X8")), this));
+                Tool.SetupFailedMessage(ex.HResult);
                 Tool.CancelInstaller();
             }
         }
