@@ -24,7 +24,7 @@ namespace RECentral3_Installer.Tests
             XNamespace x = "http://schemas.microsoft.com/winfx/2006/xaml";
             var strings = XDocument.Load(Path.Combine(strSrc, "Resource", "Language", "en-US.xaml")).Root.Elements()
                 .ToDictionary(e => (string)e.Attribute(x + "Key"), e => e.Value);
-            var strCode = string.Concat(new[] { "View/MainWindow.cs.cs", "View/MainWindow.cs.xaml", "TOOL/Tool.cs", "TOOL/CommandThread.cs" }
+            var strCode = string.Concat(new[] { "View/MainWindow.xaml.cs", "View/MainWindow.xaml", "TOOL/Tool.cs", "TOOL/CommandThread.cs" }
                 .Select(f => File.ReadAllText(Path.Combine(strSrc, f))));
 
             var keys = Regex.Matches(strCode, @"(?:""|DynamicResource )(LAB_\w+)")
