@@ -18,7 +18,7 @@ namespace RECentral3_Installer.TOOL
                 if (Singleton.eState == RECentralState.Update)
                     Singleton.View.UpdateMode();
                 else
-                    Singleton.View.OnInstallCkick();
+                    Singleton.View.OnInstallClick();
             });
         }
 

@@ -154,7 +154,7 @@ namespace RECentral3_Installer.TOOL
             }
         }
 
-        static void FindRECentral3DisPlayNameAndDelete(string strPath)
+        static void FindRECentral3DisplayNameAndDelete(string strPath)
         {
             try
             {
@@ -192,9 +192,9 @@ namespace RECentral3_Installer.TOOL
             {
                 // The scan deletes subkeys while working from the name list read before the loop.
                 // A deleted name does not reopen, so reg1 is null for it and it is skipped.
-                FindRECentral3DisPlayNameAndDelete(@"SOFTWARE\Classes\Installer\Dependencies");
-                FindRECentral3DisPlayNameAndDelete(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall");
-                FindRECentral3DisPlayNameAndDelete(@"SOFTWARE\WOW6432Node\Microsoft\Windows\CurrentVersion\Uninstall");
+                FindRECentral3DisplayNameAndDelete(@"SOFTWARE\Classes\Installer\Dependencies");
+                FindRECentral3DisplayNameAndDelete(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall");
+                FindRECentral3DisplayNameAndDelete(@"SOFTWARE\WOW6432Node\Microsoft\Windows\CurrentVersion\Uninstall");
                 // The fixed GUID keys are deleted directly as well, in case the DisplayName scans
                 // above missed them.
                 DeleteSubKeyTree(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\{D4F8EA9E-80D3-46B3-A5D9-7D264D319297}");

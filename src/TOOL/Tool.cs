@@ -127,12 +127,12 @@ namespace RECentral3_Installer.TOOL
             return Process.GetProcessesByName(strName).Length == 0;
         }
 
-        public static void InstallWarningMassage()
+        public static void InstallWarningMessage()
         {
             ShowViewMessage("LAB_MSG_INSTALL_AP_RUNNING");
         }
 
-        public static void UninstallWarningMassage()
+        public static void UninstallWarningMessage()
         {
             ShowViewMessage("LAB_MSG_UNINSTALL_AP_RUNNING");
         }
@@ -143,7 +143,7 @@ namespace RECentral3_Installer.TOOL
         public static void SetupFailedMessage(int nStatus)
         {
             var view = Singleton.View;
-            view.Dispatcher.Invoke(() => WaringMessage(view.TryFindResource("LAB_SETUP_FAILED") as string,
+            view.Dispatcher.Invoke(() => WarningMessage(view.TryFindResource("LAB_SETUP_FAILED") as string,
                 string.Format(view.TryFindResource("LAB_MSG_SETUP_FAILED") as string, "0x" + nStatus.ToString("X8")), view));
         }
 
@@ -168,7 +168,7 @@ namespace RECentral3_Installer.TOOL
                 MessageBoxImage.Question) == MessageBoxResult.Yes;
         }
 
-        public static void WaringMessage(string strTopic, string strMsg, Window owner)
+        public static void WarningMessage(string strTopic, string strMsg, Window owner)
         {
             MessageBox.Show(owner, strMsg, strTopic, MessageBoxButton.OK, MessageBoxImage.Warning);
         }
@@ -203,7 +203,7 @@ namespace RECentral3_Installer.TOOL
         /// <summary>
         /// The folder the installed version was put in, as SettingAfterFinished recorded it.
         /// </summary>
-        public static string GetOrginalPath()
+        public static string GetOriginalPath()
         {
             try
             {
@@ -368,7 +368,7 @@ namespace RECentral3_Installer.TOOL
         private static void ShowViewMessage(string strKey)
         {
             var view = Singleton.View;
-            view.Dispatcher.Invoke(() => WaringMessage(view.TryFindResource("LAB_WARNING") as string,
+            view.Dispatcher.Invoke(() => WarningMessage(view.TryFindResource("LAB_WARNING") as string,
                 view.TryFindResource(strKey) as string, view));
         }
 

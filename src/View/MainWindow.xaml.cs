@@ -111,7 +111,7 @@ namespace RECentral3_Installer.View
 		/// completion watcher is started before the install command, so it is already waiting when
 		/// the command runs.
 		/// </summary>
-		public void OnInstallCkick()
+		public void OnInstallClick()
         {
             try
             {
@@ -141,17 +141,17 @@ namespace RECentral3_Installer.View
                     RECentralVersion.RECentral3);
                 if (!Tool.KillProcessesByName("RECentral 2"))
                 {
-                    Tool.InstallWarningMassage();
+                    Tool.InstallWarningMessage();
                     Tool.CancelInstaller();
                 }
                 if (!Tool.KillProcessesByName("RECentral 3"))
                 {
-                    Tool.InstallWarningMassage();
+                    Tool.InstallWarningMessage();
                     Tool.CancelInstaller();
                 }
                 if (!Tool.KillProcessesByName("RECentralService"))
                 {
-                    Tool.InstallWarningMassage();
+                    Tool.InstallWarningMessage();
                     Tool.CancelInstaller();
                 }
                 Tool.SettingValue("SOFTWARE\\DorteRo\\RECentral 3\\Setting", "CheckIsInstallNow", "true");
@@ -229,7 +229,7 @@ namespace RECentral3_Installer.View
         /// leaves them in place. Each selected item's Tag holds the driver's uninstall string, set
         /// in SetDriverList.
         /// </summary>
-        public void UnistallDriver()
+        public void UninstallDriver()
         {
             if ((vm.eUninstallModeState == InstallModeState.CustomUninstall) ||
                 (vm.eUninstallModeState == InstallModeState.CompleteUninstall))
@@ -256,7 +256,7 @@ namespace RECentral3_Installer.View
         /// unregistered, then the COM DLLs, graph filters and stream engine are unregistered, and
         /// finally the selected drivers are removed.
         /// </summary>
-        public void OnUninstallCkick()
+        public void OnUninstallClick()
         {
             try
             {
@@ -278,7 +278,7 @@ namespace RECentral3_Installer.View
             {
                 if (!Tool.KillProcessesByName("RECentralService"))
                 {
-                    Tool.UninstallWarningMassage();
+                    Tool.UninstallWarningMessage();
                     Tool.CancelInstaller();
                 }
                 // The service is stopped before RECentralService.exe -UnregServer runs.
@@ -301,7 +301,7 @@ namespace RECentral3_Installer.View
                     false);
                 Tool.UnregStreamEngine();
 
-                UnistallDriver();
+                UninstallDriver();
             }
             catch
             {
@@ -369,7 +369,7 @@ namespace RECentral3_Installer.View
 
         /// <summary>
         /// Reruns Burn detection and waits for it to finish, so the update flags are current before
-        /// OnInstallCkick reads UpdateEnabled_Major.
+        /// OnInstallClick reads UpdateEnabled_Major.
         /// </summary>
         public void UpdateMode()
         {
@@ -377,7 +377,7 @@ namespace RECentral3_Installer.View
             Singleton.bIsDetectFinished = false;
             Singleton.Model.Engine.Detect();
             CommandThread.tWaitDetectFinishedThread();
-            OnInstallCkick();
+            OnInstallClick();
         }
 
         /// <summary>
@@ -399,14 +399,14 @@ namespace RECentral3_Installer.View
                         vm.nCurrentPageNumber = 4;
                         vm.bIsMainAPCheck = true;
                         vm.bIsDriverCheck = true;
-                        vm.strInstallPath = Tool.GetOrginalPath();
+                        vm.strInstallPath = Tool.GetOriginalPath();
                         Singleton.BootModel.SetTargetFolderPath(vm.strInstallPath);
                         RegistryTool.CopyAllSetting(2, true);
                         RegistryTool.CopyAllSetting(3, true);
                         Tool.ExecuteNet("net", "stop RECentralService");
                         if (!Tool.KillProcessesByName("RECentralService"))
                         {
-                            Tool.InstallWarningMassage();
+                            Tool.InstallWarningMessage();
                             Tool.CancelInstaller();
                         }
                         Tool.DLLReg_UnReg(false, 2);
@@ -454,13 +454,13 @@ namespace RECentral3_Installer.View
                     if (vm.eUninstallModeState == InstallModeState.ApOnlyUninstall)
                     {
                         vm.nCurrentPageNumber = 7;
-                        OnUninstallCkick();
+                        OnUninstallClick();
 
                     }
                     else if (vm.eUninstallModeState == InstallModeState.CompleteUninstall)
                     {
                         vm.nCurrentPageNumber = 7;
-                        OnUninstallCkick();
+                        OnUninstallClick();
                     }
                     else if (vm.eUninstallModeState == InstallModeState.CustomUninstall)
                     {
@@ -471,7 +471,7 @@ namespace RECentral3_Installer.View
                     break;
                 case 8:
                     vm.nCurrentPageNumber = 7;
-                    OnUninstallCkick();
+                    OnUninstallClick();
                     break;
             }
         }
@@ -532,7 +532,7 @@ namespace RECentral3_Installer.View
                     {
                         var strTopic = TryFindResource("LAB_INSTALL_TYPE_COMPLETE") as string;
                         var strMsg = TryFindResource("LAB_MSG_PATH_FAIL") as string;
-						Tool.WaringMessage(strTopic, strMsg, Singleton.View);
+						Tool.WarningMessage(strTopic, strMsg, Singleton.View);
                     }
                 }
             }
@@ -583,7 +583,7 @@ namespace RECentral3_Installer.View
             DriverListView.SelectAll();
         }
 
-        private void WindowDraging(object sender, MouseButtonEventArgs e)
+        private void WindowDragging(object sender, MouseButtonEventArgs e)
         {
             DragMove();
         }
