@@ -653,9 +653,9 @@ namespace RECentral3_Installer.View
                 INSTALL_LAB_LEARN_MORE.Text = TryFindResource("LAB_LEARN_MORE") as string;
                 INSTALL_LAB_TYPE.Text = TryFindResource("LAB_INSTALL_TYPE") as string;
                 INSTALL_LAB_TYPE_COMPLETE.Content = TryFindResource("LAB_INSTALL_TYPE_COMPLETE") as string;
-                INSTLALL_LAB_MSG_TYPE_COMPLETE.Text = TryFindResource("LAB_MSG_TYPE_COMPLETE") as string;
+                INSTALL_LAB_MSG_TYPE_COMPLETE.Text = TryFindResource("LAB_MSG_TYPE_COMPLETE") as string;
                 INSTALL_LAB_TYPE_CUSTOM.Content = TryFindResource("LAB_INSTALL_TYPE_CUSTOM") as string;
-                INSTLALL_LAB_MSG_TYPE_CUSTOM.Text = TryFindResource("LAB_MSG_TYPE_CUSTOM") as string;
+                INSTALL_LAB_MSG_TYPE_CUSTOM.Text = TryFindResource("LAB_MSG_TYPE_CUSTOM") as string;
                 INSTALL_LAB_BROWSE.Content = TryFindResource("LAB_BROWSER") as string;
                 INSTALL_LAB_SPACE_REQUIRED.Text = TryFindResource("LAB_SPACE_REQUIRED") as string;
                 INSTALL_LAB_SPACE_AVAILABLE.Text = TryFindResource("LAB_SPACE_AVAILABLE") as string;
@@ -664,7 +664,7 @@ namespace RECentral3_Installer.View
                 INSTALL_LAB_CANCEL3.Content = TryFindResource("LAB_CANCEL") as string;
                 INSTALL_LAB_DESTINATION.Text = TryFindResource("LAB_DESTINATION") as string;
                 INSTALL_LAB_BROWSE2.Content = TryFindResource("LAB_BROWSER") as string;
-                INSTALL_LAB_SPACE_REQURED2.Text = TryFindResource("LAB_SPACE_REQUIRED") as string;
+                INSTALL_LAB_SPACE_REQUIRED2.Text = TryFindResource("LAB_SPACE_REQUIRED") as string;
                 INSTALL_LAB_SPACE_AVAILABLE2.Text = TryFindResource("LAB_SPACE_AVAILABLE") as string;
                 INSTALL_LAB_DIR.Text = TryFindResource("LAB_DESTINATION") as string;
                 INSTALL_LAB_BACK1.Content = TryFindResource("LAB_BACK") as string;
