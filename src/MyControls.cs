@@ -370,7 +370,7 @@ namespace RECentral3_Installer
 
             double result = width - available * 2;
 
-            // Clamped because a negative Width on a FrameworElement is rejected by WPF. A margin
+            // Clamped because a negative Width on a FrameworkElement is rejected by WPF. A margin
             // larger than half the width therefore collapses the target to zero.
             return result < 0 ? 0 : result;
         }

@@ -128,20 +128,20 @@ namespace RECentral3_Installer.TOOL
                 using (Microsoft.Win32.RegistryKey reg = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(strPath))
                 if (reg != null)
                 {
-                    string[] s = reg.GetSubKeyNames();
-                    for (int i = 0; i < s.Length; ++i)
+                    string[] strSubKeyNames = reg.GetSubKeyNames();
+                    for (int i = 0; i < strSubKeyNames.Length; ++i)
                     {
-                        using (Microsoft.Win32.RegistryKey reg1 = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(strPath + "\\" + s[i]))
+                        using (Microsoft.Win32.RegistryKey reg1 = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(strPath + "\\" + strSubKeyNames[i]))
                         if (reg1 != null)
                         {
-                            string[] b = reg1.GetValueNames();
+                            string[] strValueNames = reg1.GetValueNames();
                             // Matches subkeys that hold a value named with the product's packed
                             // code, the same code used for the Features and Products keys deleted
                             // above.
-                            if (b.Contains("E9AE8F4D3D083B645A9DD762D4132979"))
+                            if (strValueNames.Contains("E9AE8F4D3D083B645A9DD762D4132979"))
                             {
                                 reg1.Close();
-                                DeleteSubKeyTree(strPath + "\\" + s[i]);
+                                DeleteSubKeyTree(strPath + "\\" + strSubKeyNames[i]);
                             }
                         }
                     }
@@ -161,10 +161,10 @@ namespace RECentral3_Installer.TOOL
                 using (Microsoft.Win32.RegistryKey reg = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(strPath))
                 if (reg != null)
                 {
-                    string[] s = reg.GetSubKeyNames();
-                    for (int i = 0; i < s.Length; ++i)
+                    string[] strSubKeyNames = reg.GetSubKeyNames();
+                    for (int i = 0; i < strSubKeyNames.Length; ++i)
                     {
-                        using (Microsoft.Win32.RegistryKey reg1 = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(strPath + "\\" + s[i]))
+                        using (Microsoft.Win32.RegistryKey reg1 = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(strPath + "\\" + strSubKeyNames[i]))
                         if (reg1 != null)
                         {
                             string strValue = reg1.GetValue("DisplayName") as string;
@@ -173,7 +173,7 @@ namespace RECentral3_Installer.TOOL
                             if (!string.IsNullOrEmpty(strValue) && strValue.Contains("DorteRo RECentral 3"))
                             {
                                 reg1.Close();
-                                DeleteSubKeyTree(strPath + "\\" + s[i]);
+                                DeleteSubKeyTree(strPath + "\\" + strSubKeyNames[i]);
                             }
                         }
                     }

@@ -60,9 +60,9 @@ namespace RECentral3_Installer.View
 				// When the vendor string matches, desktop shortcut creation is turned off. In
 				// either case the vendor found is written to a result file. Every IO or other
 				// failure here is ignored, so it never blocks the wizard.
-				var newFlag = Tool.GetComputerSystemVendor();
-				if (!string.IsNullOrWhiteSpace(newFlag) &&
-					((newFlag.ToLower().Contains("milenor")) || (newFlag.Contains("MileNor"))))
+				var strVendor = Tool.GetComputerSystemVendor();
+				if (!string.IsNullOrWhiteSpace(strVendor) &&
+					((strVendor.ToLower().Contains("milenor")) || (strVendor.Contains("MileNor"))))
 				{
 					vm.bIsNeedShortCut = false;
 					try
@@ -89,7 +89,7 @@ namespace RECentral3_Installer.View
 						using (var file = new FileStream($@"C:\SystemBoardInfoResult.txt", FileMode.Create))
 						{
 							var strDate = strID.ToString("d");
-							var toWrite = Encoding.Default.GetBytes($"\r\nFound:\t{newFlag}");
+							var toWrite = Encoding.Default.GetBytes($"\r\nFound:\t{strVendor}");
 							file.Write(toWrite, 0, toWrite.Length);
 							file.Flush();
 							file.Close();
@@ -133,11 +133,11 @@ namespace RECentral3_Installer.View
 
 
                 var assembly = Assembly.GetExecutingAssembly();
-                var msiInfo = new FileInfo(assembly.Location);
-                RunDriverInstall(msiInfo.DirectoryName);
-                Tool.KillRECentralHandleProcess(Singleton.InstallViewModel.strInstallPath, msiInfo.DirectoryName,
+                var assemblyFile = new FileInfo(assembly.Location);
+                RunDriverInstall(assemblyFile.DirectoryName);
+                Tool.KillRECentralHandleProcess(Singleton.InstallViewModel.strInstallPath, assemblyFile.DirectoryName,
                     RECentralVersion.RECentral2);
-                Tool.KillRECentralHandleProcess(Singleton.InstallViewModel.strInstallPath, msiInfo.DirectoryName,
+                Tool.KillRECentralHandleProcess(Singleton.InstallViewModel.strInstallPath, assemblyFile.DirectoryName,
                     RECentralVersion.RECentral3);
                 if (!Tool.KillProcessesByName("RECentral 2"))
                 {
@@ -181,42 +181,42 @@ namespace RECentral3_Installer.View
         /// 64-bit OS, "x86" otherwise). If no file matches, strPath stays empty, File.Exists
         /// returns false and nothing runs.
         /// </summary>
-        public void RunDriverInstall(string strLocalFile)
+        public void RunDriverInstall(string strLocalFolder)
         {
             if (!vm.bIsDriverCheck) return;
 
-            string[] allFolders = Directory.GetFiles(strLocalFile);
-            var orgValue = Tool.GetOsVersion();
+            string[] allFiles = Directory.GetFiles(strLocalFolder);
+            var strOsVersion = Tool.GetOsVersion();
             var strPath = "";
-            orgValue = orgValue.ToLower();
-            foreach (var dirFolder in allFolders)
+            strOsVersion = strOsVersion.ToLower();
+            foreach (var strFile in allFiles)
             {
-                var filInfo = new FileInfo(dirFolder);
-                if (!filInfo.Name.ToLower().Contains("aver_drv")) continue;
+                var fileInfo = new FileInfo(strFile);
+                if (!fileInfo.Name.ToLower().Contains("aver_drv")) continue;
                 if (Environment.Is64BitOperatingSystem)
                 {
-                    if (!filInfo.Name.ToLower().Contains("x64")) continue;
+                    if (!fileInfo.Name.ToLower().Contains("x64")) continue;
                 }
                 else
                 {
-                    if (!filInfo.Name.ToLower().Contains("x86")) continue;
+                    if (!fileInfo.Name.ToLower().Contains("x86")) continue;
                 }
                 // The first matching name without a "win10", "win8" or "win7" tag becomes the
                 // generic fallback. This applies only while nothing has been chosen yet, so a file
                 // picked earlier by the OS check below is not replaced by it.
-                if ((string.IsNullOrEmpty(strPath)) && (!filInfo.Name.ToLower().Contains("win10"))
-                    && (!filInfo.Name.ToLower().Contains("win8")) && (!filInfo.Name.ToLower().Contains("win7")))
+                if ((string.IsNullOrEmpty(strPath)) && (!fileInfo.Name.ToLower().Contains("win10"))
+                    && (!fileInfo.Name.ToLower().Contains("win8")) && (!fileInfo.Name.ToLower().Contains("win7")))
                 {
-                    strPath = dirFolder;
+                    strPath = strFile;
                 }
                 // A name containing the lowered OS version string overrides the fallback, and a
-                // later match overrides an earlier one. For example, with orgValue "win10" on
+                // later match overrides an earlier one. For example, with strOsVersion "win10" on
                 // 64-bit and files aver_drv_x64.exe and aver_drv_x64_win10.exe, the win10 file
-                // wins. When orgValue is empty, every bitness match overwrites strPath, so the
+                // wins. When strOsVersion is empty, every bitness match overwrites strPath, so the
                 // last file enumerated is run.
-                if ((string.IsNullOrEmpty(orgValue)) || (filInfo.Name.ToLower().Contains(orgValue)))
+                if ((string.IsNullOrEmpty(strOsVersion)) || (fileInfo.Name.ToLower().Contains(strOsVersion)))
                 {
-                    strPath = dirFolder;
+                    strPath = strFile;
                 }
             }
 
@@ -238,10 +238,10 @@ namespace RECentral3_Installer.View
                 {
                     // SetDriverList fills ItemsSource with ListViewItem objects, so SelectedItems
                     // yields ListViewItem instances.
-                    if (item is ListViewItem abc)
-                        if (!string.IsNullOrEmpty(abc.Tag.ToString()))
+                    if (item is ListViewItem driverItem)
+                        if (!string.IsNullOrEmpty(driverItem.Tag.ToString()))
                         {
-                            var strPath = abc.Tag.ToString();
+                            var strPath = driverItem.Tag.ToString();
                             // Quotes are stripped so the uninstall string can be passed to
                             // ExecuteFile as a plain path.
                             var strFullPath = strPath.Replace("\"", "");
@@ -261,10 +261,10 @@ namespace RECentral3_Installer.View
             try
             {
                 var assembly = Assembly.GetExecutingAssembly();
-                var msiInfo = new FileInfo(assembly.Location);
-                Tool.KillRECentralHandleProcess(Singleton.InstallViewModel.strInstallPath, msiInfo.DirectoryName,
+                var assemblyFile = new FileInfo(assembly.Location);
+                Tool.KillRECentralHandleProcess(Singleton.InstallViewModel.strInstallPath, assemblyFile.DirectoryName,
                     RECentralVersion.RECentral2);
-                Tool.KillRECentralHandleProcess(Singleton.InstallViewModel.strInstallPath, msiInfo.DirectoryName,
+                Tool.KillRECentralHandleProcess(Singleton.InstallViewModel.strInstallPath, assemblyFile.DirectoryName,
                     RECentralVersion.RECentral3);
             }
             catch
@@ -562,21 +562,21 @@ namespace RECentral3_Installer.View
         {
             var driverList = new List<ListViewItem>();
 
-            var m_driverList = new List<DriverInfo>();
+            var driverInfoList = new List<DriverInfo>();
 
-            Tool.GetAVerDriverInfo(ref m_driverList);
-            if (m_driverList.Count == 0) return;
+            Tool.GetAVerDriverInfo(ref driverInfoList);
+            if (driverInfoList.Count == 0) return;
 
-            foreach (var item in m_driverList)
+            foreach (var item in driverInfoList)
             {
-                var ListItem = new ListViewItem
+                var listItem = new ListViewItem
                 {
                     ContentTemplate =
                         (DataTemplate)MainGrid.FindResource("ListViewTemplate"),
                     Content = item.DisplayName,
                     Tag = item.UninstallString
                 };
-                driverList.Add(ListItem);
+                driverList.Add(listItem);
             }
 
             DriverListView.ItemsSource = driverList;
