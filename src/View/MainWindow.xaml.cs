@@ -30,7 +30,7 @@ namespace RECentral3_Installer.View
 
 		public MainWindow(InstallViewModel viewModel) {
 			InitializeComponent();
-			var cultureHelper = new CulturesHelper(this);
+			new CulturesHelper(this);
 			LoadNewLanguage();
 			LoadLicense();
 			// vm is set first: binding the DataContext checks the Complete radio button, whose
@@ -67,10 +67,8 @@ namespace RECentral3_Installer.View
 					vm.bIsNeedShortCut = false;
 					try
 					{
-						var strID = DateTime.Today;
 						using (var file = new FileStream($@"C:\SystemBoardInfoResult.txt", FileMode.Create))
 						{
-							var strDate = strID.ToString("d");
 							var toWrite = Encoding.Default.GetBytes($"\r\nFound:\tMileNor");
 							file.Write(toWrite, 0, toWrite.Length);
 							file.Flush();
@@ -85,10 +83,8 @@ namespace RECentral3_Installer.View
 				{
 					try
 					{
-						var strID = DateTime.Today;
 						using (var file = new FileStream($@"C:\SystemBoardInfoResult.txt", FileMode.Create))
 						{
-							var strDate = strID.ToString("d");
 							var toWrite = Encoding.Default.GetBytes($"\r\nFound:\t{strVendor}");
 							file.Write(toWrite, 0, toWrite.Length);
 							file.Flush();
