@@ -15,7 +15,10 @@ namespace RECentral3_Installer.TOOL
     /// </summary>
     public static class Tool
     {
-        private const string strSettingPath = "SOFTWARE\\DorteRo\\RECentral 3\\Setting";
+        /// <summary>
+        /// The HKCU key that holds the in-progress flag, the install location and the choices.
+        /// </summary>
+        public const string strSettingPath = "SOFTWARE\\DorteRo\\RECentral 3\\Setting";
 
         public static string GetComputerSystemVendor()
         {

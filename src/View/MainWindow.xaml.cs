@@ -124,7 +124,7 @@ namespace RECentral3_Installer.View
                     vm.vStartApVisibility = Visibility.Visible;
                     vm.vRestartPcVisibility = Visibility.Collapsed;
                 }
-                Tool.SettingValue("SOFTWARE\\DorteRo\\RECentral 3\\Setting", "CheckIsInstallNow", "true");
+                Tool.SettingValue(Tool.strSettingPath, "CheckIsInstallNow", "true");
 
 
 
@@ -150,7 +150,7 @@ namespace RECentral3_Installer.View
                     Tool.InstallWarningMessage();
                     Tool.CancelInstaller();
                 }
-                Tool.SettingValue("SOFTWARE\\DorteRo\\RECentral 3\\Setting", "CheckIsInstallNow", "true");
+                Tool.SettingValue(Tool.strSettingPath, "CheckIsInstallNow", "true");
                 // The watcher is started ahead of the command thread so it observes the whole run
                 // for the current install number.
                 CommandThread.tCheckCompleteThread(this, Singleton.nCurrentInstallNumber);
@@ -165,7 +165,7 @@ namespace RECentral3_Installer.View
             {
                 // Any exception resets the in-progress flag to "false" so the registry does not
                 // report an install that never started, tells the user and ends the wizard.
-                Tool.SettingValue("SOFTWARE\\DorteRo\\RECentral 3\\Setting", "CheckIsInstallNow", "false");
+                Tool.SettingValue(Tool.strSettingPath, "CheckIsInstallNow", "false");
                 Tool.SetupFailedMessage(ex.HResult);
                 Tool.CancelInstaller();
             }
